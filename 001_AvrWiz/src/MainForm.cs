@@ -108,6 +108,9 @@ namespace AvrWiz
 			// load xml and init cpus
 			try
 			{
+				// a catalogue missing beside its part description files is built from them
+				if (!File.Exists(wizDir + "\\AvrWiz.xml") && Directory.Exists(wizDir + "\\Partdescriptionfiles"))
+					File.WriteAllText(wizDir + "\\AvrWiz.xml", atmel.readPartdescriptionfiles(wizDir + "\\Partdescriptionfiles"));
 				cpuConfig.Load(wizDir + "\\AvrWiz.xml");
 				cpu = new AVRCPU(this, cpuConfig, default_cpu);
 				
@@ -310,12 +313,13 @@ namespace AvrWiz
 
 			// Invoke compilation.
 			CompilerResults cr = codeProvider.CompileAssemblyFromSource(parameters, code);
-			if (cr.Errors.Count > 0)
+			if (cr.Errors.HasErrors)
 			{
-				// Display compilation errors.
+				// Display compilation errors; warnings are left out.
 				string errors = "";
 				foreach (CompilerError ce in cr.Errors)
-					errors += "{" + ce.Line + "," + ce.Column + ": " + ce.ErrorNumber + " " + ce.ErrorText + "}";
+					if (!ce.IsWarning)
+						errors += "{" + ce.Line + "," + ce.Column + ": " + ce.ErrorNumber + " " + ce.ErrorText + "}";
 				splash();
 				return errors;
 			}
@@ -528,7 +532,7 @@ namespace AvrWiz
 			string result = "";
 			// The help name is inserted into the XPath unescaped, so a name containing an
 			// apostrophe breaks the query.
-			string xpath = "/cpus/cpu[@name='" + cpu.name + "']/help/item[@name='" + what + "']";
+			string xpath = "/cpus/cpu[@name='" + cpu.BaseCPU + "']/help/item[@name='" + what + "']";
 			bool found = false;
 			if (result.Length == 0)
 			{
@@ -631,6 +635,7 @@ namespace AvrWiz
 				compiler1.StartInfo.FileName = "avr-gcc.exe";
 				ProcessStartInfo compilerInfo1 = compiler1.StartInfo;
 				compilerInfo1.Arguments = "-mmcu=" + cpu.BaseCPU.ToLower() + " -Wall -gdwarf-2 -DF_CPU=" + cpu.CurrentSpeed + "UL -Os -fsigned-char -fpack-struct -fshort-enums -MD -MP -MT " + projectName + ".o -c";
+				string objects = "";
 				foreach (Module mod in modules)
 				{
 					if (mod.genEnabled)
@@ -644,6 +649,7 @@ namespace AvrWiz
 							if (f.EndsWith(".c"))
 							{
 								compilerInfo1.Arguments += " " + f;
+								objects += " " + f.Replace(".c", ".o");
 							}
 						}
 					}
@@ -672,9 +678,8 @@ namespace AvrWiz
 				link.StartInfo.RedirectStandardOutput = true;
 				link.StartInfo.FileName = "avr-gcc.exe";
 				ProcessStartInfo linkInfo = link.StartInfo;
-				// The link step names no input objects and relies on what the earlier compile step
-				// produced.
-				linkInfo.Arguments = "-mmcu=" + cpu.BaseCPU.ToLower() + " -Wl,-Map=" + projectName + ".map -o " + projectName + ".elf";
+				// The link step takes the objects that the compile step made, as the makefile does.
+				linkInfo.Arguments = "-mmcu=" + cpu.BaseCPU.ToLower() + " -Wl,-Map=" + projectName + ".map" + objects + " -o " + projectName + ".elf";
 				string err2 = "";
 				string out2 = "";
 				try
@@ -1139,7 +1144,7 @@ namespace AvrWiz
 		{
 			try
 			{
-				string url = "http://updates.wizard-home.example";
+				string url = new AvrWiz.Properties.Settings().UpdateUrl;
 				if (!ask || MessageBox.Show(this, "check for new version ?", "AvrWiz", MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
 					// download file here and tell about new version if there is any

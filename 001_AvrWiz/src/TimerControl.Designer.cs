@@ -467,7 +467,7 @@ namespace AvrWiz
             {
                 int db = NumBits == 16 ? 65535 : 255;
                 MainForm.check_0_X(tbx_counter, db);
-                loadCPU(form.cpu.name);
+                loadCPU(form.cpu.BaseCPU);
                 long s = form.cpu.CurrentSpeed;
                 long c = ticks();
                 long x = realTicks();

@@ -322,7 +322,7 @@ namespace AvrWiz
 				// The CPU names must be reloaded before anything else runs, because the register
 				// helpers read cpuNames.
 				if (loadCpu)
-					loadCPU (form.cpu.name);
+					loadCPU (form.cpu.BaseCPU);
 					
 				MainForm.check_0_X (this.tbx_rxbuflen, 255);
 				

@@ -22,7 +22,7 @@ namespace AvrWiz
      if (System.IO.Directory.Exists(pdfDir))
       {
       // Namen aller .xml Dateien in diesem Ordner holen
-      String[] pdfFiles=System.IO.Directory.GetFiles("Partdescriptionfiles");
+      String[] pdfFiles=System.IO.Directory.GetFiles(pdfDir);
       xml="<?xml version=\"1.0\" encoding=\"utf-8\"?>\n";
       xml+="<!--!DOCTYPE spec SYSTEM \"AvrWiz.dtd\"-->\n";
       xml+="<?xml-stylesheet type=\"text/xsl\" href=\"AvrWiz.xsl\"?>\n";

@@ -1,0 +1,6 @@
+#ifndef TIMER_H
+#define TIMER_H
+
+void timer_init(void);
+
+#endif
