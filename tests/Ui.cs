@@ -43,10 +43,11 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Runs action; every message box it opens is answered with answer and its text returned, and
-		/// every file dialog is given fileName and confirmed (without one it is cancelled and noted).
+		/// Runs action; every yes/no question it asks is answered with answer, any other message box
+		/// with OK, and their texts are returned; every file dialog is given fileName and confirmed
+		/// (without one it is cancelled and noted).
 		/// </summary>
-		public static List<string> Answer(Action action, DialogResult answer = DialogResult.OK, string fileName = null)
+		public static List<string> Answer(Action action, DialogResult answer = DialogResult.Yes, string fileName = null)
 		{
 			List<string> texts = new List<string>();
 			List<Form> confirmed = new List<Form>();
@@ -61,7 +62,8 @@ namespace Tests
 					if (f.GetType().Name == "MessageBoxForm")
 					{
 						texts.Add((string)Get(f, "msgbox_text"));
-						f.DialogResult = answer;
+						MessageBoxButtons buttons = (MessageBoxButtons)Get(f, "msgbox_buttons");
+						f.DialogResult = buttons == MessageBoxButtons.YesNo ? answer : DialogResult.OK;
 					}
 					else if (f.GetType().Name == "DialogForm" && fileName == null)
 					{
