@@ -32,6 +32,12 @@ namespace Tests
 			return form.modules.First(m => m.name == name);
 		}
 
+		/// <summary>The enable box or init function box of a module's row on the generate tab.</summary>
+		T GenerateRow<T>(string module) where T : Control
+		{
+			return ((Control)Ui.Get(form, "tabGenerate")).Controls.OfType<T>().First(c => c.Tag == Mod(module));
+		}
+
 		/// <summary>Shows a module's tab, so that its page "output" is made anew, and returns it.</summary>
 		RichTextBox Preview(string module)
 		{
@@ -213,13 +219,8 @@ namespace Tests
 		public void GenerateRowsSetInitHeaderAndCalls()
 		{
 			Assert.Contains("void uart_init();\r\n", Value("initHeader"));
-			foreach (Control row in ((Control)Ui.Get(form, "tabGenerate")).Controls)
-			{
-				if (row.Tag == Mod("uart") && row is CheckBox)
-					((CheckBox)row).Checked = false;
-				if (row.Tag == Mod("timer") && row is TextBox)
-					row.Text = "timer_start()";
-			}
+			GenerateRow<CheckBox>("uart").Checked = false;
+			GenerateRow<TextBox>("timer").Text = "timer_start()";
 			Assert.DoesNotContain("uart_init", Value("initHeader"));
 			Assert.Contains("\ttimer_start();\r\n", Value("initCalls"));
 			Assert.DoesNotContain("main", Value("initCalls"));
@@ -265,9 +266,7 @@ namespace Tests
 			Assert.Contains("Device: atmega168", form.output_code.Text);
 			Assert.DoesNotContain("ERROR", form.output_code.Text);
 
-			foreach (Control row in ((Control)Ui.Get(form, "tabGenerate")).Controls)
-				if (row.Tag == Mod("uart") && row is TextBox)
-					row.Text = "uart_init(";
+			GenerateRow<TextBox>("uart").Text = "uart_init(";
 			output = Test();
 			Assert.Contains("*** ERROR: main.c", output);
 			Assert.DoesNotContain("Device:", output);
