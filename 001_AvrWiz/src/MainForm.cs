@@ -580,7 +580,7 @@ namespace AvrWiz
 		{
 			try
 			{
-				ProcessStartInfo myProcess = new ProcessStartInfo(linkLabel1.Text);
+				ProcessStartInfo myProcess = new ProcessStartInfo(((LinkLabel)sender).Text);
 				Process.Start(myProcess);
 			}
 			catch (Exception)
