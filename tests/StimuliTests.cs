@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using StimuliGenerator;
 using Xunit;
@@ -27,10 +30,10 @@ namespace Tests
 
 		/// <summary>
 		/// Moves the mouse over column col of strip pin, in its upper band ("high"), its lower band
-		/// ("low") or above both ("select"), presses the left button there when press is set, and
-		/// returns what the status bar shows.
+		/// ("low") or above both ("select"), with moveButton held, presses the left button there
+		/// when press is set, and returns what the status bar shows.
 		/// </summary>
-		string Mouse(MainFrm f, int pin, int col, string band, bool press = true)
+		string Mouse(MainFrm f, int pin, int col, string band, bool press = true, MouseButtons moveButton = MouseButtons.None)
 		{
 			int mh = (int)Ui.Get(f, "MH");
 			int mdl = (int)Ui.Get(f, "PinMdl");
@@ -38,7 +41,7 @@ namespace Tests
 			double columnWidth = (double)pic.Width / ((HScrollBar)Ui.Get(f, "HScrollBar1")).Value;
 			int x = (int)((col + 0.5) * columnWidth);
 			int y = band == "high" ? mdl - mh / 6 : band == "low" ? mdl + mh / 6 : 1;
-			Ui.Call(f, "Pic" + pin + "_MouseMove", pic, new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+			Ui.Call(f, "Pic" + pin + "_MouseMove", pic, new MouseEventArgs(moveButton, 0, x, y, 0));
 			if (press)
 				Ui.Call(f, "Pic" + pin + "_MouseDown", pic, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 			return ((StatusBar)Ui.Get(f, "StatusBar1")).Panels[0].Text;
@@ -68,6 +71,12 @@ namespace Tests
 			Assert.Equal(1, Selected[4, 2]);
 			Mouse(frm, 2, 4, "select");
 			Assert.Equal(0, Selected[4, 2]);
+			// at full zoom a drag past the strip's right edge draws up to the last column
+			HScrollBar zoom = (HScrollBar)Ui.Get(frm, "HScrollBar1");
+			zoom.Value = zoom.Maximum;
+			Mouse(frm, 2, zoom.Maximum - 1, "high");
+			Mouse(frm, 2, 2 * zoom.Maximum, "high", false, MouseButtons.Left);
+			Assert.Equal(1, Bits[zoom.Maximum, 2]);
 			Ui.Click(frm, "Timer1_Tick");
 			Assert.Equal("Stimuli for AVR Studio - Untitled1*", frm.Text);
 		}
@@ -104,6 +113,12 @@ namespace Tests
 			((TextBox)Ui.Get(frm, "SignalStep")).Text = "100";
 			((RadioButton)Ui.Get(frm, "RadioButton2")).Checked = true;
 			Assert.Equal("600ms", Mouse(frm, 0, 6, "high", false));
+			// a step that is no number counts as 0 and painting goes on
+			((TextBox)Ui.Get(frm, "SignalStep")).Text = "";
+			Assert.Equal("0ms", Mouse(frm, 0, 6, "high", false));
+			using (Bitmap bitmap = new Bitmap(100, 50))
+			using (Graphics g = Graphics.FromImage(bitmap))
+				Ui.Call(frm, "Pic0_Paint", Ui.Get(frm, "Pic0"), new PaintEventArgs(g, new Rectangle(0, 0, 100, 50)));
 		}
 
 		[Fact]
@@ -117,7 +132,17 @@ namespace Tests
 			((TextBox)Ui.Get(frm, "SignalStep")).Text = "20";
 			((RadioButton)Ui.Get(frm, "RadioButton2")).Checked = true;
 
-			Ui.Answer(() => Ui.Click(frm, "MenuItem10_Click"), DialogResult.OK, file);
+			// the speed "4.000" is read as 4 MHz under a culture whose decimal separator is ','
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Ui.Answer(() => Ui.Click(frm, "MenuItem10_Click"), DialogResult.OK, file);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
 			string[] lines = File.ReadAllLines(file);
 			Assert.Equal(new[] { "000160000:01", "000240000:00", "000400000:80", "000480000:00", "999999994:A0", "999999995:0F", "999999996:14", "999999997:00", "999999998:00", "999999999:FF" }, lines);
 			Assert.Equal("Stimuli for AVR Studio - " + file, frm.Text);
@@ -129,6 +154,12 @@ namespace Tests
 			File.Delete(copy);
 			Ui.Answer(() => Ui.Click(frm, "MenuItem11_Click"), DialogResult.OK, copy);
 			Assert.Equal(File.ReadAllText(file), File.ReadAllText(copy));
+			// after a load, Save writes the loaded file
+			Ui.Answer(() => Ui.Click(frm, "MenuItem9_Click"), DialogResult.OK, file);
+			Mouse(frm, 3, 0, "high");
+			Assert.Empty(Ui.Answer(() => Ui.Click(frm, "MenuItem10_Click")));
+			Assert.Equal("000000001:0A", File.ReadAllLines(file)[0]);
+			Assert.Equal("000000001:02", File.ReadAllLines(copy)[0]);
 
 			using (MainFrm loaded = new MainFrm())
 			{
@@ -149,6 +180,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LoadStartsLowAndEndsAtTheEndOfATruncatedFile()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "stimuli-late.sti");
+			File.WriteAllText(file, "000000800:01\r\n999999999:FF\r\n");
+			Mouse(frm, 6, 0, "high");
+			Ui.Answer(() => Ui.Click(frm, "MenuItem9_Click"), DialogResult.OK, file);
+			Assert.Equal(0, Bits[0, 6]);
+			Assert.Equal(0, Bits[1, 6]);
+			Assert.Equal(1, Bits[2, 0]);
+
+			File.WriteAllText(file, "000000800:01\r\n00000");
+			Assert.Equal(1, RunTestProgram("load", file));
+		}
+
+		/// <summary>Runs the test program with args in a process of its own; -1 when it has not ended in a minute.</summary>
+		int RunTestProgram(params string[] args)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(Ui).Assembly.Location + "\" \"" + string.Join("\" \"", args) + "\"");
+			start.UseShellExecute = false;
+			using (Process p = Process.Start(start))
+			{
+				if (p.WaitForExit(60000))
+					return p.ExitCode;
+				p.Kill();
+				return -1;
+			}
+		}
+
+		[Fact]
 		public void AboutShowsAsOftenAsAsked()
 		{
 			Form about = (Form)Ui.Get(frm, "MyAboutFrm");
@@ -165,13 +225,7 @@ namespace Tests
 		[Fact]
 		public void ExitEndsTheProgram()
 		{
-			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(Ui).Assembly.Location + "\" exit");
-			start.UseShellExecute = false;
-			using (Process p = Process.Start(start))
-			{
-				Assert.True(p.WaitForExit(60000));
-				Assert.Equal(0, p.ExitCode);
-			}
+			Assert.Equal(0, RunTestProgram("exit"));
 		}
 	}
 }

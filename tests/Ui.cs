@@ -140,6 +140,15 @@ namespace Tests
 				Click(frm, "MenuItem13_Click");
 				Environment.Exit(1);
 			}
+			// "load FILE": StimuliGenerator's File / Load of FILE, in a process of its own since a
+			// load may hang; the exit code is the level of pin 0 in column 2.
+			if (args.Length > 1 && args[0] == "load")
+			{
+				StimuliGenerator.MainFrm frm = new StimuliGenerator.MainFrm();
+				frm.Show();
+				Answer(() => Click(frm, "MenuItem9_Click"), DialogResult.OK, args[1]);
+				Environment.Exit(((int[,])Get(frm, "BitsSignal"))[2, 0]);
+			}
 		}
 	}
 }

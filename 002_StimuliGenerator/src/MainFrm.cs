@@ -1360,8 +1360,8 @@ namespace StimuliGenerator
 
 		private void SignalStep_TextChanged(object sender, System.EventArgs e)
 		{
-			// The strips are redrawn only for a positive number, because painting parses this text
-			// for every label.
+			// The strips are redrawn only for a positive number. Painting reads this text for every
+			// label and takes text that is no number as 0.
 			if (Microsoft.VisualBasic.Information.IsNumeric(SignalStep.Text) && Conversions.ToSingle(SignalStep.Text) > 0f)
 			{
 				Pic0.Refresh();
@@ -1445,7 +1445,7 @@ namespace StimuliGenerator
 			{
 				MillX1 = (int)Math.Round(CntrlH.Width / (double)HScrollBar1.Value * i);
 				MillX2 = (int)Math.Round(CntrlH.Width / (double)HScrollBar1.Value * (i + 1));
-				size = eH.Graphics.MeasureString(Conversions.ToString(i * Conversions.ToDouble(SignalStep.Text)), PinMeash);
+				size = eH.Graphics.MeasureString(Conversions.ToString(i * Conversion.Val(SignalStep.Text)), PinMeash);
 				if (SelectedArea[i, con] == 1)
 				{
 					eH.Graphics.FillRectangle(AliceBlueBrush, MillX1, YLineTS, MillX2 - MillX1, YMdL);
@@ -1455,7 +1455,7 @@ namespace StimuliGenerator
 				// Skipped labels get a shorter tick instead.
 				if (TextEnd < MillX1 - size.Width / 2 | TextEnd == 0)
 				{
-					eH.Graphics.DrawString(Conversions.ToString(i * Conversions.ToDouble(SignalStep.Text)), PinMeash, MyBrush, MillX1 - size.Width / 2, (float)(MH / 40d));
+					eH.Graphics.DrawString(Conversions.ToString(i * Conversion.Val(SignalStep.Text)), PinMeash, MyBrush, MillX1 - size.Width / 2, (float)(MH / 40d));
 					TextEnd = (int)Math.Round((double)(MillX1 - size.Width / 2 + size.Width));
 					eH.Graphics.DrawLine(System.Drawing.Pens.LightGray, MillX1, YLineTS, MillX1, MH);
 				}
@@ -1488,6 +1488,9 @@ namespace StimuliGenerator
 			MYFONT.Dispose();
 			PinMeash.Dispose();
 			MyBrush.Dispose();
+			YialoBrush.Dispose();
+			AliceBlueBrush.Dispose();
+			MidBlueBrush.Dispose();
 		}
 
 		private void Pic0_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -1615,9 +1618,11 @@ namespace StimuliGenerator
 			// example, a width of 768 at zoom 10 gives 76.8 px per column, so X = 200 falls in
 			// column 2.
 			ChPin = (int)Math.Round(Conversion.Int(eH.X / ((double)CntrlH.Width / (double)HScrollBar1.Value)));
-			// Dragging left of the control gives negative X, so the column is held at 0.
+			// Dragging left of the control gives negative X, so the column is held at 0; dragging
+			// past its right edge is held at the last stored column.
 			if (ChPin < 0) ChPin = 0;
-			StatusBar1.Panels[0].Text = Conversions.ToString(ChPin * Conversions.ToDouble(SignalStep.Text)) + MeashTxt;
+			if (ChPin > HScrollBar1.Maximum) ChPin = HScrollBar1.Maximum;
+			StatusBar1.Panels[0].Text = Conversions.ToString(ChPin * Conversion.Val(SignalStep.Text)) + MeashTxt;
 
 			// The band MH/3 above the middle line sets a high level, and the band below it sets a
 			// low level. The rest of the strip is used for selecting.
@@ -1779,6 +1784,7 @@ namespace StimuliGenerator
 				// This fills every stored column, including ones beyond the current zoom.
 				BitsSignal[i, ClickedPin] = 0;
 			}
+			IsFileEdited = true;
 			PinCntrls[ClickedPin].Refresh();
 		}
 
@@ -1789,6 +1795,7 @@ namespace StimuliGenerator
 			{
 				BitsSignal[i, ClickedPin] = 1;
 			}
+			IsFileEdited = true;
 			PinCntrls[ClickedPin].Refresh();
 		}
 
@@ -1800,6 +1807,7 @@ namespace StimuliGenerator
 				// XOR with 1 swaps 0 and 1.
 				BitsSignal[i, ClickedPin] = BitsSignal[i, ClickedPin] ^ 1;
 			}
+			IsFileEdited = true;
 			PinCntrls[ClickedPin].Refresh();
 		}
 
@@ -1825,6 +1833,7 @@ namespace StimuliGenerator
 					SelectedArea[i, ClickedPin] = 0;
 				}
 			}
+			IsFileEdited = true;
 			PinCntrls[ClickedPin].Refresh();
 		}
 
@@ -1872,8 +1881,9 @@ namespace StimuliGenerator
 			{
 				// If the speed text does not parse, the decimal separator is swapped and parsing
 				// is tried again. This lets "8,000" and "8.000" both be read under either culture
-				// setting.
-				DPS = Conversions.ToDouble(MCUSpeed.Text);
+				// setting; thousands separators are not accepted, so the other culture's decimal
+				// point fails here rather than making the clock 1000 times larger.
+				DPS = Double.Parse(MCUSpeed.Text, System.Globalization.NumberStyles.Float);
 			}
 			catch (System.SystemException)
 			{
@@ -2054,16 +2064,16 @@ namespace StimuliGenerator
 				do
 				{
 					b = myStream.ReadByte();
-					// Reading stops at ':' (58). A stream that ends without a ':' returns -1
-					// forever, and this loop does not exit on that.
-					if (b == 58) break;
+					// Reading stops at ':' (58), or at the end of the stream (-1).
+					if (b == 58 | b < 0) break;
 					// Bytes 32 and below are dropped, so the CR/LF and any spaces between records
 					// never enter the time text.
 					if (b > 32) str += Strings.Chr(b).ToString();
 				} while (true);
-				// When 999999994 is reached, five parameter records follow. When 999999999 is
-				// reached, the file has no parameters and the current text box values are used.
-				if (str == "999999999" | str == "999999994") break;
+				// When 999999994 is reached, five parameter records follow. When 999999999 or the
+				// end of the stream is reached, the file has no parameters and the current text
+				// box values are used.
+				if (str == "999999999" | str == "999999994" | b < 0) break;
 				LoadedFile[currDivPos, 0] = Conversions.ToDouble(str);
 				str = "";
 				b = myStream.ReadByte();
@@ -2074,7 +2084,7 @@ namespace StimuliGenerator
 				LoadedFile[currDivPos,1] = Conversions.ToDouble("&H" + str);
 				currDivPos++;
 			} while (true);
-			if (str == "999999999")
+			if (str == "999999999" | b < 0)
 			{
 			}
 			else
@@ -2135,6 +2145,11 @@ namespace StimuliGenerator
 							// holds until the next change.
 							BitsSignal[a, b] = BitsSignal[a - 1, b];
 						}
+						else
+						{
+							// Before the first change all pins are low.
+							BitsSignal[a, b] = 0;
+						}
 						binval = binval + binval;
 						b++;
 					} while (b <= 7);
@@ -2161,28 +2176,28 @@ namespace StimuliGenerator
 			tmptxt = "&H" + tmptxt + Strings.Chr(myStreamG.ReadByte());
 			tmpx = Conversions.ToLong(tmptxt);
 			// Each empty loop skips to the next ':' so the next two characters read are that
-			// record's value.
+			// record's value. It also ends at the end of the stream.
 			do { //avr speed
-			} while (myStreamG.ReadByte() != 58);
+			} while (myStreamG.ReadByte() != 58 && myStreamG.Position < myStreamG.Length);
 			tmptxt = Strings.Chr(myStreamG.ReadByte()).ToString();
 			tmptxt = "&H" + tmptxt + Strings.Chr(myStreamG.ReadByte());
 			tmpx = tmpx + Conversions.ToLong(tmptxt) * 256;
 			MCUSpeed.Text = Strings.Format(tmpx / 1000d, "#.000");
 			do {
-			} while (myStreamG.ReadByte() != 58);
+			} while (myStreamG.ReadByte() != 58 && myStreamG.Position < myStreamG.Length);
 			// These are the low and high bytes of the display step, rebuilt as low + high*256. For
 			// example, "32" and "00" give 50.
 			tmptxt = Strings.Chr(myStreamG.ReadByte()).ToString();
 			tmptxt = "&H" + tmptxt + Strings.Chr(myStreamG.ReadByte());
 			tmpx = Conversions.ToLong(tmptxt);
 			do {
-			} while (myStreamG.ReadByte() != 58);
+			} while (myStreamG.ReadByte() != 58 && myStreamG.Position < myStreamG.Length);
 			tmptxt = Strings.Chr(myStreamG.ReadByte()).ToString();
 			tmptxt = "&H" + tmptxt + Strings.Chr(myStreamG.ReadByte());
 			tmpx = tmpx + Conversions.ToLong(tmptxt) * 256;
 			SignalStep.Text = tmpx.ToString();
 			do {
-			} while (myStreamG.ReadByte() != 58);
+			} while (myStreamG.ReadByte() != 58 && myStreamG.Position < myStreamG.Length);
 			tmptxt = Strings.Chr(myStreamG.ReadByte()).ToString();
 			// Only the first character of "10" or "00" is read. "1" selects us, and anything else
 			// selects ms.
@@ -2201,6 +2216,8 @@ namespace StimuliGenerator
 			if (OpenFileSTI.ShowDialog() != DialogResult.OK)
 				return;
 			LoadFileToArray();
+			// Save writes back to the file that was loaded.
+			SaveFileSTI.FileName = OpenFileSTI.FileName;
 		}
 		
 		private void DonateLbl_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
