@@ -18,11 +18,12 @@ namespace Tests
 			Directory.CreateDirectory(parts);
 			foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Partdescriptionfiles")))
 				File.Copy(f, Path.Combine(parts, Path.GetFileName(f)));
-			MainForm form = null;
+			// a part file that can't be read gives an entry of its own and the others still follow
+			File.WriteAllText(Path.Combine(parts, "ATbroken.xml"), "<AVRPART>");			MainForm form = null;
 			try
 			{
 				Ui.Answer(() => form = Ui.StartAvrWiz());
-				Assert.Equal(new object[] { "ATmega168", "ATmega8" }, form.comboBoxTestCPU.Items.Cast<object>().OrderBy(o => o));
+				Assert.Equal(new object[] { "", "ATmega168", "ATmega8" }, form.comboBoxTestCPU.Items.Cast<object>().OrderBy(o => o));
 
 				XmlDocument doc = new XmlDocument();
 				doc.Load(xml);

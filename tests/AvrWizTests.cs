@@ -93,10 +93,15 @@ namespace Tests
 			Assert.Equal("ATmega168", ((ComboBox)Find("MODCTRL_cmb_cpu")).SelectedItem);
 			Assert.Equal("UDR0", Value("uart:usart:cpu_udr"));
 			Assert.Equal("TIMSK0", Value("timer:timer:cpu_enable"));
+			Assert.Equal("extended standby", ((ComboBox)Find("MODCTRL_cmb_sleep")).Items.Cast<object>().Last());
+			Assert.Equal(11, ((ComboBox)Find("MODCTRL_cmb_watchdog")).Items.Count);
+			Assert.Equal("20", ((TextBox)Find("MODCTRL_tbx_mhz")).Text);
 
 			((ComboBox)Find("MODCTRL_cmb_cpu")).SelectedItem = "ATmega8L";
 			Assert.Equal("ATmega8L", form.cpu.name);
 			Assert.Equal("ATmega8", form.cpu.BaseCPU);
+			Assert.Equal("8000000", Value("cpu:maxspeed"));
+			Assert.Equal("2.7", Value("cpu:voltage"));
 			Assert.Equal("1024", Value("cpu:ramsize"));
 			Assert.Equal("UDR", Value("uart:usart:cpu_udr"));
 			Assert.Equal("TCCR0", Value("timer:timer:cpu_control"));
@@ -154,6 +159,7 @@ namespace Tests
 			Assert.Equal("9615", Value("uart:usart:realbaud"));
 			Assert.Equal(MainForm.rtfRedStart + "0.1562" + MainForm.rtfRedEnd, Value("uart:usart:err"));
 			Assert.Equal("(1<<UCSZ1) | (1<<UCSZ0) | (1<<URSEL)", Value("uart:usart:v_ucsrc"));
+			Assert.Equal("(1<<RXEN) | (1<<TXEN) | (1<<RXCIE) | (1<<TXCIE)", Value("uart:usart:v_ucsrb:interrupts"));
 
 			((ComboBox)Find("MODCTRL_cmb_cpu")).SelectedItem = "ATmega168";
 			((ComboBox)Find("MODCTRL_cmb_baud")).SelectedItem = "115200";
@@ -201,12 +207,20 @@ namespace Tests
 				page.Text = oldC + "// edited\n";
 				Ui.Call(Mod("uart"), "input_LostFocus", page, EventArgs.Empty);
 				Assert.Equal(oldC + "// edited\n", File.ReadAllText(c));
+				Assert.Contains("// edited", Preview("uart").Text);
 
 				RichTextBox definition = (RichTextBox)Find("module_module_uart");
 				definition.Text = oldModule.Replace("value=\"9600\"", "value=\"38400\"");
 				Ui.Call(Mod("uart"), "module_LostFocus", definition, EventArgs.Empty);
 				Assert.Contains("value=\"38400\"", File.ReadAllText(module));
 				Assert.Equal("38400", Value("uart:baud"));
+
+				// a template that can't be read while the tab is made anew is not emptied when its page is left
+				using (new FileStream(c, FileMode.Open, FileAccess.Read, FileShare.None))
+					Ui.Call(Mod("uart"), "module_LostFocus", definition, EventArgs.Empty);
+				page = form.Controls.Find("module_input_uart", true).Cast<RichTextBox>().First(r => r.Parent.Text == "uart.c");
+				Ui.Call(page, "OnLostFocus", EventArgs.Empty);
+				Assert.Equal(oldC + "// edited\n", File.ReadAllText(c));
 			}
 			finally
 			{
@@ -315,6 +329,8 @@ namespace Tests
 				File.WriteAllText(Path.Combine(dir, "open.c"), "text <? P(1);");
 				Exception e = Assert.Throws<Exception>(() => form.executeModule("open.c"));
 				Assert.StartsWith("missing ?> in", e.Message);
+				File.WriteAllText(Path.Combine(dir, "inc.c"), "a <? include(\"parse.c\"); ?> b");
+				Assert.Equal("a a \"b\" \\n\tATmega8,2 ?> tail b", form.executeModule("inc.c"));
 				File.WriteAllText(Path.Combine(dir, "bad.c"), "<? nosuch(); ?>");
 				Assert.StartsWith(MainForm.errorStart + "{", form.executeModule("bad.c"));
 				Assert.Contains("cpu:romsize [size of rom in bytes]", form.executeModule("new.c"));
@@ -322,7 +338,7 @@ namespace Tests
 			}
 			finally
 			{
-				foreach (string f in new[] { "parse.c", "open.c", "bad.c", "new.c" })
+				foreach (string f in new[] { "parse.c", "inc.c", "open.c", "bad.c", "new.c" })
 					File.Delete(Path.Combine(dir, f));
 			}
 		}

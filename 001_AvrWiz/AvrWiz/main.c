@@ -1,4 +1,4 @@
-<? help("main"); ?>
+<? help("main"); XmlNode lists = CPU; /* an inheriting cpu has the sleep modes and watchdog prescalers of its parent */ if (lists.Attributes["inherit"] != null) lists = lists.SelectSingleNode("/cpus/cpu[@name='" + lists.Attributes["inherit"].Value + "']"); ?>
 /*
  * <?$projectinfo?>
  *
@@ -22,10 +22,10 @@ int main(void)
 <? } ?>
 <?$initCalls?>
 <? int wd = (int)N("cpu:watchdog:index"); if (wd > 0) { help("watchdog"); ?>
-	wdt_enable(<? P(CPU.SelectNodes("watchdog/prescaler")[wd - 1].Attributes["bits"].Value); ?>);
+	wdt_enable(<? P(lists.SelectNodes("watchdog/prescaler")[wd - 1].Attributes["bits"].Value); ?>);
 <? } ?>
 <? int sl = (int)N("cpu:sleep:index"); if (sl > 0) { help("sleep"); ?>
-	set_sleep_mode(<? P(CPU.SelectNodes("sleepmodes/sleep")[sl - 1].Attributes["bits"].Value); ?>);
+	set_sleep_mode(<? P(lists.SelectNodes("sleepmodes/sleep")[sl - 1].Attributes["bits"].Value); ?>);
 <? } ?>
 	sei();
 	for (;;)

@@ -204,22 +204,22 @@ namespace AvrWiz
             // "inherits" may overwrite several values of those above
             string cpuName = cpuNodeString("inherit");
             // setCPUxml replaces cpuNode with the parent node and reloads the lists, so the
-            // parent's irqs, ports, usarts and timers replace the child's own. Everything else
-            // comes from the parent node too.
+            // parent's irqs, ports, usarts and timers replace the child's own. Everything read
+            // below comes from the child's node again.
             if (cpuName.Length>0)
             {
+                XmlNode childNode = cpuNode;
                 setCPUxml(cpuName, true);
                 // The check runs on the parent node, because cpuNode now points to it.
                 if (!cpuNodeBool("inheritname"))
                     BaseCPU = cpuNodeString("name");
-                // The parent's loadCPU has read the rest; reading it again would list its sleep
-                // modes and watchdog prescalers twice.
-                return;
+                cpuNode = childNode;
             }
 
             hasJTAG = cpuNodeBool("jtag");
 
-            // These sleep and watchdog entries are appended after "disabled".
+            // These sleep and watchdog entries are appended after the parent's loadCPU cleared the
+            // lists and re-added "disabled".
             XmlNodeList nodeList = cpuNode.SelectNodes("sleepmodes/sleep");
             foreach (XmlNode node in nodeList)
             {

@@ -39,7 +39,7 @@ namespace AvrWiz
 		public static MainForm theForm = null;
 		public XmlDocument cpuConfig = new XmlDocument();
 		public List<Module> modules = new List<Module>();
-		private Dictionary<string, Assembly> compiledModules = new Dictionary<string, Assembly>();
+		internal Dictionary<string, Assembly> compiledModules = new Dictionary<string, Assembly>();
 		private static Dictionary<string, Assembly> compiled = new Dictionary<string, Assembly>();
 		public string PrintResult = "";
 		bool PrintHide; // for template printer
@@ -347,7 +347,8 @@ namespace AvrWiz
 				{
 					Assembly o = compiledModules[modFile];
 					// PrintResult is shared, so it is reset before each run; a nested include()
-					// runs another module through this method and resets it too.
+					// runs another module through this method and puts back what was printed
+					// before it.
 					PrintResult = "";
 					o.CreateInstance("AvrWizGenStub");
 					return PrintResult;
@@ -495,12 +496,15 @@ namespace AvrWiz
 		// print to result
 		internal void include(string file)
 		{
-			// The included module's output is only checked for errors, not appended. Because
-			// executeModule clears PrintResult, an include also discards whatever the calling
-			// template had printed before it.
+			// executeModule clears PrintResult, so what the calling template had printed is kept
+			// and the included module's output is appended to it, or shown as an error.
+			string printed = PrintResult;
 			string result = executeModule(file);
+			PrintResult = printed;
 			if (result.Contains(errorStart))
 				printError(result);
+			else
+				print(result);
 		}
 		internal void hide() { PrintHide = true; }
 		internal void show() { PrintHide = false; }
@@ -1120,9 +1124,8 @@ namespace AvrWiz
 				sw.WriteLine("\t<IOSettings>");
 				sw.WriteLine("\t\t<CurrentRegisters />");
 				sw.WriteLine("\t</IOSettings>");
-				// The value written is the upper-case part name prefixed with '>' inside the
-				// attribute.
-				sw.WriteLine("\t<part name=\">" + cpu.BaseCPU.ToUpper() + "\" />");
+				// The value written is the upper-case part name.
+				sw.WriteLine("\t<part name=\"" + cpu.BaseCPU.ToUpper() + "\" />");
 				sw.WriteLine("\t<Files>");
 				sw.WriteLine("\t</Files>");
 				sw.WriteLine("</AVRWorkspace>");
@@ -1216,12 +1219,14 @@ namespace AvrWiz
 			en.MaximumResponseHeadersLength = 4;
 			en.Credentials = CredentialCache.DefaultCredentials;
 			
-			HttpWebResponse rs = (HttpWebResponse)en.GetResponse();
-			Stream stream = rs.GetResponseStream();
-			StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8);
-			result = sr.ReadToEnd();
-			rs.Close();
-			sr.Close();
+			using (HttpWebResponse rs = (HttpWebResponse)en.GetResponse())
+			{
+				Stream stream = rs.GetResponseStream();
+				StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8);
+				result = sr.ReadToEnd();
+				rs.Close();
+				sr.Close();
+			}
 			
 			return result;
 		}

@@ -212,12 +212,15 @@ namespace AvrWiz
 					try
 					{
 						// A file that is missing or unreadable shows as empty. The path is kept in
-						// Tag, and leaving the box saves the text back to that path.
+						// Tag, and leaving the box saves the text back to that path; an existing
+						// file that could not be read is not tied to the box, so it is not emptied.
 						input.Text = File.ReadAllText(MainForm.wizDir + "\\"+ fname);
 					}
 					catch (Exception)
 					{
 						input.Text = "";
+						if (File.Exists(MainForm.wizDir + "\\"+ fname))
+							continue;
 					}
 					input.Tag = MainForm.wizDir + "\\"+ fname;
 					input.ScrollBars = RichTextBoxScrollBars.Both;
@@ -418,6 +421,8 @@ namespace AvrWiz
 
 		private void input_LostFocus(object sender, EventArgs e) {
 			File.WriteAllText("" + ((RichTextBox)sender).Tag, ((RichTextBox)sender).Text);
+			// The saved template is compiled anew when it runs next. The page is named after it.
+			form.compiledModules.Remove(((RichTextBox)sender).Parent.Text);
 		}
 
 		/// <summary>
@@ -431,8 +436,8 @@ namespace AvrWiz
 		}
 
 		/// <summary>
-		/// Called on every module after the CPU changes. CPU, USART and timer combos depend on the
-		/// CPU model.
+		/// Called on every module after the CPU changes. CPU, USART, timer, port, sleep and watchdog
+		/// combos and the clock box depend on the CPU model.
 		/// </summary>
 		public void onCPUChange() {
 			foreach (Control control in this.splitContainer.Panel1.Controls) {
@@ -447,9 +452,12 @@ namespace AvrWiz
 					if (source == ":usarts") {
 						// update items of usart combo
 						onConfigChange(cmb, null);
-					} else if (source == ":timer") {
+					} else if (source == ":timer" || source == ":ports" || source == ":sleep" || source == ":watchdog") {
 						onConfigChange(cmb, null);
 					}
+				}
+				else if (control is TextBox && source == ":mhz") {
+					onConfigChange((TextBox)control, null);
 				}
 			}
 		}

@@ -71,9 +71,9 @@ namespace AvrWiz
 			{
 			
 				// Everything from the first colon on is dropped, so "baud:usart0" is looked up as
-				// "baud".
+				// "baud"; only "v_ucsrb:interrupts" is looked up whole.
 				int idx = what.IndexOf(':');
-				if (idx >= 0)
+				if (idx >= 0 && what != "v_ucsrb:interrupts")
 				{
 					what = what.Substring(0, idx);
 				}
@@ -239,7 +239,7 @@ namespace AvrWiz
 
 			// The ursel bit is added only when the CPU data defines it. Otherwise it is left out
 			// of the expression entirely.
-			tmp = GetString ("cpu_ursel");
+			tmp = cpuNames.ContainsKey ("cpu_ursel") ? GetString ("cpu_ursel") : "";
 			if (tmp.Length > 0)
 				result += (result.Length == 0 ? "" : " | ") + "(1<<" + tmp + ")";
 

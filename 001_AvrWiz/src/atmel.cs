@@ -43,6 +43,8 @@ namespace AvrWiz
      }
     catch(Exception)
      {
+     // A half-written catalogue is not returned; the caller shows the error.
+     throw;
      }
     return xml;
     }
@@ -84,10 +86,10 @@ namespace AvrWiz
     string xml="";
     string cpuName="";
     string maxSpeed="";
-    string romend="0";
-    string ramstart="0";
-    string ramend="0";
-    string eeprom="0";
+    string romend="0x0000";
+    string ramstart="0x0000";
+    string ramend="0x0000";
+    string eeprom="0x0000";
     string voltage="5";
     string mcusr="?MCUCSR";
     string wdtcsr="?WDTCR";
