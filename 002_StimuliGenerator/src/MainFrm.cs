@@ -1292,7 +1292,8 @@ namespace StimuliGenerator
 			Pic6.Width = ClientSize.Width;
 			Pic7.Width = ClientSize.Width;
 			// The pin label font scales with the form width, and the strips start right after the
-			// label width.
+			// label width. The font it replaces is released.
+			System.Drawing.Font oldFont = LblPins0.Font;
 			LblPins0.Font = new System.Drawing.Font("Arial Narrow", (float)(this.Width / 60d));
 			LblPins1.Font = LblPins0.Font;
 			LblPins2.Font = LblPins0.Font;
@@ -1301,6 +1302,7 @@ namespace StimuliGenerator
 			LblPins5.Font = LblPins0.Font;
 			LblPins6.Font = LblPins0.Font;
 			LblPins7.Font = LblPins0.Font;
+			oldFont.Dispose();
 			Pic0.Left = LblPins0.Width;
 			Pic1.Left = LblPins0.Width;
 			Pic2.Left = LblPins0.Width;
