@@ -19,7 +19,8 @@ namespace Tests
 			foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Partdescriptionfiles")))
 				File.Copy(f, Path.Combine(parts, Path.GetFileName(f)));
 			// a part file that can't be read gives an entry of its own and the others still follow
-			File.WriteAllText(Path.Combine(parts, "ATbroken.xml"), "<AVRPART>");			MainForm form = null;
+			File.WriteAllText(Path.Combine(parts, "ATbroken.xml"), "<AVRPART>");
+			MainForm form = null;
 			try
 			{
 				Ui.Answer(() => form = Ui.StartAvrWiz());
