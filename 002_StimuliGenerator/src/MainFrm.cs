@@ -1405,10 +1405,10 @@ namespace StimuliGenerator
 			MeashTxt = "ms";
 		}
 
-		public void RepaintPinSin(ref Control CntrlH, ref PaintEventArgs eH)
+		public void RepaintPinSin(Control CntrlH, PaintEventArgs eH)
 		{
 			int MillX1, MillX2, TextEnd, i;
-			System.Drawing.SolidBrush YialoBrush, AliceBlueBrush, MidBlueBrush;
+			System.Drawing.SolidBrush WhiteSmokeBrush, AliceBlueBrush, MidBlueBrush;
 			int YMdL, YUp, YDown;
 			System.Drawing.SolidBrush MyBrush;
 			System.Drawing.Font MYFONT, PinMeash;
@@ -1417,16 +1417,16 @@ namespace StimuliGenerator
 			MYFONT = new System.Drawing.Font("Arial Narrow", (float)(MW / 90d));
 			MyBrush = new SolidBrush(System.Drawing.Color.DarkSlateGray);
 
-			YialoBrush = new System.Drawing.SolidBrush(System.Drawing.Color.WhiteSmoke);
+			WhiteSmokeBrush = new System.Drawing.SolidBrush(System.Drawing.Color.WhiteSmoke);
 			AliceBlueBrush = new System.Drawing.SolidBrush(System.Drawing.Color.AliceBlue);
 			MidBlueBrush = new System.Drawing.SolidBrush(System.Drawing.Color.LightSteelBlue);
 			
 			// PinMdl is about MH/1.5, so YMdL is about MH/3. The shaded band starts there.
 			YMdL = PinMdl - (int)Math.Round(MH / 1.5 / 2d);
 
-			size = eH.Graphics.MeasureString(CntrlH.Name.ToString(), MYFONT);
+			size = eH.Graphics.MeasureString(CntrlH.Name, MYFONT);
 
-			eH.Graphics.FillRectangle(YialoBrush, 0, YMdL, MW, MH);
+			eH.Graphics.FillRectangle(WhiteSmokeBrush, 0, YMdL, MW, MH);
 
 			PinMeash = new System.Drawing.Font("Arial", (float)(MH / 10d));
 
@@ -1458,7 +1458,7 @@ namespace StimuliGenerator
 				if (TextEnd < MillX1 - size.Width / 2 | TextEnd == 0)
 				{
 					eH.Graphics.DrawString(Conversions.ToString(i * Conversion.Val(SignalStep.Text)), PinMeash, MyBrush, MillX1 - size.Width / 2, (float)(MH / 40d));
-					TextEnd = (int)Math.Round((double)(MillX1 - size.Width / 2 + size.Width));
+					TextEnd = (int)Math.Round(MillX1 - size.Width / 2 + size.Width);
 					eH.Graphics.DrawLine(System.Drawing.Pens.LightGray, MillX1, YLineTS, MillX1, MH);
 				}
 				else
@@ -1490,121 +1490,89 @@ namespace StimuliGenerator
 			MYFONT.Dispose();
 			PinMeash.Dispose();
 			MyBrush.Dispose();
-			YialoBrush.Dispose();
+			WhiteSmokeBrush.Dispose();
 			AliceBlueBrush.Dispose();
 			MidBlueBrush.Dispose();
 		}
 
 		private void Pic0_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic2_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic3_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic4_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic5_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic6_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic7_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.RepaintPinSin(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.RepaintPinSin((Control)sender, e);
 		}
 
 		private void Pic0_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void Pic1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void Pic2_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void Pic3_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void Pic4_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void Pic5_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void Pic6_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void Pic7_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.ChangeCursor(ref tmpSender, ref e);
-			 sender = tmpSender;
+			this.ChangeCursor((Control)sender, e);
 		}
 
 		private void MainFrm_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1614,7 +1582,7 @@ namespace StimuliGenerator
 			StatusBar1.Panels[0].Text = "";
 		}
 
-		public void ChangeCursor(ref Control CntrlH, ref System.Windows.Forms.MouseEventArgs eH)
+		public void ChangeCursor(Control CntrlH, System.Windows.Forms.MouseEventArgs eH)
 		{
 			// This finds the column under the mouse from the pixel width per visible column. For
 			// example, a width of 768 at zoom 10 gives 76.8 px per column, so X = 200 falls in
@@ -1634,13 +1602,13 @@ namespace StimuliGenerator
 				ChPinValue = 1;
 				// Holding the left button while moving draws continuously. Each move writes the
 				// column under the cursor.
-				if (eH.Button == System.Windows.Forms.MouseButtons.Left) ChangePinValue(ref CntrlH, ref eH);
+				if (eH.Button == System.Windows.Forms.MouseButtons.Left) ChangePinValue(CntrlH, eH);
 			}
 			else if (eH.Y >= PinMdl & eH.Y < PinMdl + MH / 3d)
 			{
 				Cursor = System.Windows.Forms.Cursors.PanSouth;
 				ChPinValue = 0;
-				if (eH.Button == System.Windows.Forms.MouseButtons.Left) ChangePinValue(ref CntrlH, ref eH);
+				if (eH.Button == System.Windows.Forms.MouseButtons.Left) ChangePinValue(CntrlH, eH);
 			}
 			else
 			{
@@ -1648,11 +1616,11 @@ namespace StimuliGenerator
 				// Value 3 is the selection mode handled by ChangePinValue. It is neither a level
 				// nor a bit value.
 				ChPinValue = 3;
-				if (eH.Button == System.Windows.Forms.MouseButtons.Left) ChangePinValue(ref CntrlH, ref eH);
+				if (eH.Button == System.Windows.Forms.MouseButtons.Left) ChangePinValue(CntrlH, eH);
 			}
 		}
 
-		public void ChangePinValue(ref Control CntrlH, ref System.Windows.Forms.MouseEventArgs eH)
+		public void ChangePinValue(Control CntrlH, System.Windows.Forms.MouseEventArgs eH)
 		{
 			if (eH.Button == System.Windows.Forms.MouseButtons.Left)
 			{
@@ -1677,7 +1645,7 @@ namespace StimuliGenerator
 			}
 		}
 
-		public void SelectorUnselect(ref Control CntrlH)
+		public void SelectorUnselect(Control CntrlH)
 		{
 			// The pin number is the fourth character of the control name, as in "Pic3". Renaming a
 			// PictureBox breaks this.
@@ -1700,82 +1668,50 @@ namespace StimuliGenerator
 		/// </summary>
 		private void Pic0_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void Pic1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void Pic2_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void Pic3_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void Pic4_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void Pic5_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void Pic6_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void Pic7_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			Control tmpSender = (Control)sender;
-			this.SelectorUnselect(ref tmpSender);
-			 sender = tmpSender;
-			Control tmpSender2 = (Control)sender;
-			this.ChangePinValue(ref tmpSender2, ref e);
-			 sender = tmpSender2;
+			this.SelectorUnselect((Control)sender);
+			this.ChangePinValue((Control)sender, e);
 		}
 
 		private void MenuItem1_Click(object sender, System.EventArgs e)
@@ -2091,7 +2027,7 @@ namespace StimuliGenerator
 			}
 			else
 			{
-				GetParamsFromFile(ref myStream);
+				GetParamsFromFile(myStream);
 			}
 			myStream.Close();
 			StatusBar1.Panels[1].Text = "Analyzing...";
@@ -2168,7 +2104,7 @@ namespace StimuliGenerator
 			StatusBar1.Panels[1].Text = "Loaded!";
 		}
 
-		public void GetParamsFromFile(ref System.IO.Stream myStreamG)
+		public void GetParamsFromFile(System.IO.Stream myStreamG)
 		{
 			long tmpx;
 			string tmptxt;
