@@ -10,7 +10,7 @@ namespace AvrWiz
         private IContainer components = null;
         private MainForm form;
         private ComboBox cmb_unit;
-        private Label lbl_baud;
+        private Label lbl_time;
         private ComboBox cmb_prescaler;
         private Label lbl_prescaler;
         private Label lbl_counter;
@@ -35,55 +35,55 @@ namespace AvrWiz
             if (what.StartsWith("?"))
             {
                 int p = what.IndexOf(':');
-                String testString = "timer???";
+                String instance = "timer???";
                 if (p > 0)
                 {
-                    testString = what.Substring(p + 1);
+                    instance = what.Substring(p + 1);
                 }
-                String returnButtons = "";
+                String result = "";
                 foreach (String name in cpuNames.Keys)
                 {
-                    returnButtons += testString + ":" + name + " = " + MainForm.rtfGreenStart + form.GetString(testString + ":" + name) + MainForm.rtfGreenEnd + "\r\n";
+                    result += instance + ":" + name + " = " + MainForm.rtfGreenStart + form.GetString(instance + ":" + name) + MainForm.rtfGreenEnd + "\r\n";
                 }
-                returnButtons += testString + ":cpu_counterh = " + MainForm.rtfGreenStart + form.GetString(testString + ":cpu_counterh") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":cpu_counterl = " + MainForm.rtfGreenStart + form.GetString(testString + ":cpu_counterl") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":num [timer number] = " + MainForm.rtfGreenStart + form.GetString(testString + ":num") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":bits [timer size: 8 or 16] = " + MainForm.rtfGreenStart + form.GetString(testString + ":bits") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":ticks [currently configured ticks: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":ticks") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":us [currently configured us: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":us") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":ms [currently configured ms: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":ms") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":sec [currently configured sec: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":sec") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":time [currently configured time: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":time") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":realticks [currently configured ticks: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":realticks") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":realus [currently configured us: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":realus") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":realms [currently configured ms: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":realms") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":realsec [currently configured secs: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":realsec") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":realtime [currently configured time: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(testString + ":realtime") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":err [the error in % between ticks and realticks] = " + MainForm.rtfGreenStart + form.GetString(testString + ":err") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":unit [the configured unit] = " + MainForm.rtfGreenStart + form.GetString(testString + ":unit") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":prescaler [the configured prescaler] = " + MainForm.rtfGreenStart + form.GetString(testString + ":prescaler") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":counter [the configured counter] = " + MainForm.rtfGreenStart + form.GetString(testString + ":counter") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":min [the min possible time with this prescaler] = " + MainForm.rtfGreenStart + form.GetString(testString + ":min") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":max [the max possible time with this prescaler] = " + MainForm.rtfGreenStart + form.GetString(testString + ":max") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":irq_ovf [the name of the overflow irq vector] = " + MainForm.rtfGreenStart + form.GetString(testString + ":irq_ovf") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":irq_capt [the name of the capture irq vector] = " + MainForm.rtfGreenStart + form.GetString(testString + ":irq_capt") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":irq_compa [the name of the compare a irq vector] = " + MainForm.rtfGreenStart + form.GetString(testString + ":irq_compa") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":irq_compb [the name of the compare b irq vector] = " + MainForm.rtfGreenStart + form.GetString(testString + ":irq_compb") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":irq_compc [the name of the compare c irq vector] = " + MainForm.rtfGreenStart + form.GetString(testString + ":irq_compc") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":v_control [the value for the control register] = " + MainForm.rtfGreenStart + form.GetString(testString + ":v_control") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":v_enable [the value for the enable register] = " + MainForm.rtfGreenStart + form.GetString(testString + ":v_enable") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":v_counter [the value for the counter register] = " + MainForm.rtfGreenStart + form.GetString(testString + ":v_counter") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":v_counterh [the value for the counterh register] = " + MainForm.rtfGreenStart + form.GetString(testString + ":v_counterh") + MainForm.rtfGreenEnd + "\r\n";
-                returnButtons += testString + ":v_counterl [the value for the counterl register] = " + MainForm.rtfGreenStart + form.GetString(testString + ":v_counterl") + MainForm.rtfGreenEnd + "\r\n";
-                return returnButtons;
+                result += instance + ":cpu_counterh = " + MainForm.rtfGreenStart + form.GetString(instance + ":cpu_counterh") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":cpu_counterl = " + MainForm.rtfGreenStart + form.GetString(instance + ":cpu_counterl") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":num [timer number] = " + MainForm.rtfGreenStart + form.GetString(instance + ":num") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":bits [timer size: 8 or 16] = " + MainForm.rtfGreenStart + form.GetString(instance + ":bits") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":ticks [currently configured ticks: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":ticks") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":us [currently configured us: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":us") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":ms [currently configured ms: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":ms") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":sec [currently configured sec: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":sec") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":time [currently configured time: the wanted value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":time") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":realticks [currently configured ticks: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":realticks") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":realus [currently configured us: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":realus") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":realms [currently configured ms: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":realms") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":realsec [currently configured secs: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":realsec") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":realtime [currently configured time: the calculated value] = " + MainForm.rtfGreenStart + form.GetString(instance + ":realtime") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":err [the error in % between ticks and realticks] = " + MainForm.rtfGreenStart + form.GetString(instance + ":err") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":unit [the configured unit] = " + MainForm.rtfGreenStart + form.GetString(instance + ":unit") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":prescaler [the configured prescaler] = " + MainForm.rtfGreenStart + form.GetString(instance + ":prescaler") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":counter [the configured counter] = " + MainForm.rtfGreenStart + form.GetString(instance + ":counter") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":min [the min possible time with this prescaler] = " + MainForm.rtfGreenStart + form.GetString(instance + ":min") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":max [the max possible time with this prescaler] = " + MainForm.rtfGreenStart + form.GetString(instance + ":max") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":irq_ovf [the name of the overflow irq vector] = " + MainForm.rtfGreenStart + form.GetString(instance + ":irq_ovf") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":irq_capt [the name of the capture irq vector] = " + MainForm.rtfGreenStart + form.GetString(instance + ":irq_capt") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":irq_compa [the name of the compare a irq vector] = " + MainForm.rtfGreenStart + form.GetString(instance + ":irq_compa") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":irq_compb [the name of the compare b irq vector] = " + MainForm.rtfGreenStart + form.GetString(instance + ":irq_compb") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":irq_compc [the name of the compare c irq vector] = " + MainForm.rtfGreenStart + form.GetString(instance + ":irq_compc") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":v_control [the value for the control register] = " + MainForm.rtfGreenStart + form.GetString(instance + ":v_control") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":v_enable [the value for the enable register] = " + MainForm.rtfGreenStart + form.GetString(instance + ":v_enable") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":v_counter [the value for the counter register] = " + MainForm.rtfGreenStart + form.GetString(instance + ":v_counter") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":v_counterh [the value for the counterh register] = " + MainForm.rtfGreenStart + form.GetString(instance + ":v_counterh") + MainForm.rtfGreenEnd + "\r\n";
+                result += instance + ":v_counterl [the value for the counterl register] = " + MainForm.rtfGreenStart + form.GetString(instance + ":v_counterl") + MainForm.rtfGreenEnd + "\r\n";
+                return result;
             }
 
-            String testMe = "";
+            String property = "";
             {
                 int p = what.IndexOf(':');
                 if (p >= 0)
                 {
-                    testMe = what.Substring(p + 1);
+                    property = what.Substring(p + 1);
                     what = what.Substring(0, p);
                 }
 
@@ -98,7 +98,7 @@ namespace AvrWiz
                     case "bits":
                         return lbl_bits.Text;
                     case "ticks":
-                        return "" + ticks(testMe);
+                        return "" + ticks(property);
                     case "realticks":
                         return "" + realTicks();
                     case "err":
@@ -146,13 +146,13 @@ namespace AvrWiz
                     case "irq_compc":
                         return m_icompc;
                     case "time":
-                        return time(sec(), testMe);
+                        return time(sec(), property);
                     case "realtime":
                         return time(realSec());
                     case "v_control":
                         return v_control();
                     case "v_enable":
-                        return v_enable(testMe);
+                        return v_enable(property);
                     case "v_counter":
                         return "" + v_counter();
                     case "v_counterh":
@@ -313,14 +313,14 @@ namespace AvrWiz
             try {
                 long s = form.cpu.CurrentSpeed;
                 double c = 0;
-                String x = "ticks";
+                String unit = "ticks";
                 if (property != null && property.Length > 0) {
                     c = Convert.ToDouble(property);
                 } else {
                     c = Convert.ToDouble(tbx_time.Text);
-                    x = Convert.ToString(cmb_unit.SelectedItem);
+                    unit = Convert.ToString(cmb_unit.SelectedItem);
                 }
-                switch (x) {
+                switch (unit) {
                     case "us":
                         c *= (double)s / 1000000;
                         break;
@@ -340,11 +340,11 @@ namespace AvrWiz
         private long realTicks()
         {
             long returnValue = 0;
-            int db = NumBits == 16 ? 65535 : 255;
-            int pe = PrescalerValue;
-            long ce = CounterValue;
-            returnValue = db - (ce - 1);
-            returnValue *= pe;
+            int maxCounter = NumBits == 16 ? 65535 : 255;
+            int prescaler = PrescalerValue;
+            long counter = CounterValue;
+            returnValue = maxCounter - (counter - 1);
+            returnValue *= prescaler;
             return returnValue;
         }
         private double us()
@@ -374,21 +374,21 @@ namespace AvrWiz
         private String min()
         {
             long returnValue = 0;
-            int db = NumBits == 16 ? 65535 : 255;
-            int pe = PrescalerValue;
-            int ce = db;
-            returnValue = db - (ce - 1);
-            returnValue *= pe;
+            int maxCounter = NumBits == 16 ? 65535 : 255;
+            int prescaler = PrescalerValue;
+            int counter = maxCounter;
+            returnValue = maxCounter - (counter - 1);
+            returnValue *= prescaler;
             return time((double)returnValue/form.cpu.CurrentSpeed);
         }
         private String max()
         {
             long returnValue = 0;
-            int db = NumBits == 16 ? 65535 : 255;
-            int pe = PrescalerValue;
-            int ce = 0;
-            returnValue = db - (ce - 1);
-            returnValue *= pe;
+            int maxCounter = NumBits == 16 ? 65535 : 255;
+            int prescaler = PrescalerValue;
+            int counter = 0;
+            returnValue = maxCounter - (counter - 1);
+            returnValue *= prescaler;
             return time((double)returnValue /form.cpu.CurrentSpeed);
         }
         private String counterhreg()
@@ -465,21 +465,21 @@ namespace AvrWiz
             inChange = true;
             try
             {
-                int db = NumBits == 16 ? 65535 : 255;
-                MainForm.check_0_X(tbx_counter, db);
+                int maxCounter = NumBits == 16 ? 65535 : 255;
+                MainForm.check_0_X(tbx_counter, maxCounter);
                 loadCPU(form.cpu.BaseCPU);
                 long s = form.cpu.CurrentSpeed;
-                long c = ticks();
-                long x = realTicks();
+                long wanted = ticks();
+                long real = realTicks();
                 if (timeChanged)
                 {
                     int p = 0;
                     cmb_prescaler.SelectedIndex = 0;
-                    if (c > 0)
+                    if (wanted > 0)
                     {
                         for (int i = 0; i < cmb_prescaler.Items.Count; i++)
                         {
-                            if (c < (db + 1) * prescalerValues[i])
+                            if (wanted < (maxCounter + 1) * prescalerValues[i])
                             {
                                 p = prescalerValues[i];
                                 cmb_prescaler.SelectedIndex = i;
@@ -489,22 +489,21 @@ namespace AvrWiz
                     }
                     if (p > 0)
                     {
-                        int df = 1;
-                        for (int i = db - df; i >= 0 -df; i--)
+                        int offset = 1;
+                        for (int i = maxCounter - offset; i >= 0 -offset; i--)
                         {
-                            int fg = i;
-                            double hj = db - (fg - 1);
+                            double overflowTime = maxCounter - (i - 1);
                             if (s < 1)
                             {
-                                hj = 0;
+                                overflowTime = 0;
                             }
                             else
                             {
-                                hj = hj / s;
+                                overflowTime = overflowTime / s;
                             }
-                            if (hj * p * s > c)
+                            if (overflowTime * p * s > wanted)
                             {
-                                tbx_counter.Text = "" + (i + df);
+                                tbx_counter.Text = "" + (i + offset);
                                 break;
                             }
                         }
@@ -516,8 +515,8 @@ namespace AvrWiz
                 }
                 else
                 {
-                    int pe = PrescalerValue;
-                    if (pe < 1)
+                    int prescaler = PrescalerValue;
+                    if (prescaler < 1)
                     {
                         tbx_time.Text = "0";
                     }
@@ -525,7 +524,7 @@ namespace AvrWiz
                     {
                         switch ("" + cmb_unit.SelectedItem) {
                             case "ticks":
-                                tbx_time.Text = "" + x;
+                                tbx_time.Text = "" + real;
                                 break;
                             case "us":
                                 tbx_time.Text = "" + realUs();
@@ -540,15 +539,15 @@ namespace AvrWiz
                     }
                 }
                 m_err = 100;
-                c = ticks();
-                x = realTicks();
-                if (c == x)
+                wanted = ticks();
+                real = realTicks();
+                if (wanted == real)
                 {
                     m_err = 0;
                 }
                 else
                 {
-                    m_err = 100 - ((double)x / (double)c) * 100;
+                    m_err = 100 - ((double)real / (double)wanted) * 100;
                 }
                 if (OnChanged != null)
                 {
@@ -612,7 +611,7 @@ namespace AvrWiz
 
         private void InitializeComponent() {
             this.cmb_unit = new ComboBox();
-            this.lbl_baud = new Label();
+            this.lbl_time = new Label();
             this.cmb_prescaler = new ComboBox();
             this.lbl_prescaler = new Label();
             this.lbl_counter = new Label();
@@ -640,14 +639,14 @@ namespace AvrWiz
             this.cmb_unit.SelectedIndexChanged += new System.EventHandler(this.onTimeChanged);
             this.cmb_unit.TextChanged += new System.EventHandler(this.onTimeChanged);
             //
-            // lbl_baud
+            // lbl_time
             //
-            this.lbl_baud.AutoSize = true;
-            this.lbl_baud.Location = new System.Drawing.Point(6, 16);
-            this.lbl_baud.Name = "lbl_baud";
-            this.lbl_baud.Size = new System.Drawing.Size(26, 13);
-            this.lbl_baud.TabIndex = 1;
-            this.lbl_baud.Text = "time";
+            this.lbl_time.AutoSize = true;
+            this.lbl_time.Location = new System.Drawing.Point(6, 16);
+            this.lbl_time.Name = "lbl_time";
+            this.lbl_time.Size = new System.Drawing.Size(26, 13);
+            this.lbl_time.TabIndex = 1;
+            this.lbl_time.Text = "time";
             //
             // cmb_prescaler
             //
@@ -687,7 +686,7 @@ namespace AvrWiz
             this.grp_frame.Controls.Add(this.tbx_time);
             this.grp_frame.Controls.Add(this.cmb_unit);
             this.grp_frame.Controls.Add(this.cmb_prescaler);
-            this.grp_frame.Controls.Add(this.lbl_baud);
+            this.grp_frame.Controls.Add(this.lbl_time);
             this.grp_frame.Controls.Add(this.lbl_counter);
             this.grp_frame.Controls.Add(this.lbl_prescaler);
             this.grp_frame.Location = new System.Drawing.Point(3, 3);
