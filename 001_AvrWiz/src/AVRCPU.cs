@@ -241,7 +241,6 @@ namespace AvrWiz
               }
             }
 
-            cpuNodeString("name");
             MaxSpeed = cpuNodeInt("maxspeed");
             // Resets the selected speed to the maximum every time a chip is loaded.
             CurrentSpeed = MaxSpeed;

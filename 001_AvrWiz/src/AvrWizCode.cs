@@ -8,7 +8,7 @@ using AvrWiz;
 public class AvrWizCode {
 	public static void include(String file)
 	{
-		MainForm.theForm.include((String)file);
+		MainForm.theForm.include(file);
 	}
 	public static void hide()
 	{

@@ -1213,18 +1213,18 @@ namespace AvrWiz
 		private string webRequest(string url)
 		{
 			string result = "";
-			HttpWebRequest en = (HttpWebRequest)WebRequest.Create(url);
-			en.MaximumAutomaticRedirections = 4;
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+			request.MaximumAutomaticRedirections = 4;
 			// This limit is counted in kilobytes.
-			en.MaximumResponseHeadersLength = 4;
-			en.Credentials = CredentialCache.DefaultCredentials;
+			request.MaximumResponseHeadersLength = 4;
+			request.Credentials = CredentialCache.DefaultCredentials;
 			
-			using (HttpWebResponse rs = (HttpWebResponse)en.GetResponse())
+			using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
 			{
-				Stream stream = rs.GetResponseStream();
+				Stream stream = response.GetResponseStream();
 				StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8);
 				result = sr.ReadToEnd();
-				rs.Close();
+				response.Close();
 				sr.Close();
 			}
 			

@@ -264,7 +264,7 @@ namespace AvrWiz
 							timer.num =  Convert.ToInt32(item.Attributes["value"].InnerText);
 							if (item.Attributes["tip"] != null)
 								form.toolTip1.SetToolTip(timer, item.Attributes["tip"].InnerText.Replace("\\n", "\n"));
-							timer.OnChanged += this.onChanged; ;
+							timer.OnChanged += this.onChanged;
 							break;
 						case "USART":
 							USARTControl usart = new USARTControl(form);
@@ -278,7 +278,7 @@ namespace AvrWiz
 							usart.num =  Convert.ToInt32(item.Attributes["value"].InnerText);
 							if (item.Attributes["tip"] != null)
 								form.toolTip1.SetToolTip(usart, item.Attributes["tip"].InnerText.Replace("\\n", "\n"));
-							usart.OnChanged += this.onChanged; ;
+							usart.OnChanged += this.onChanged;
 							break;
 						case "IRQ":
 							IRQControl irq = new IRQControl(form);
@@ -291,7 +291,7 @@ namespace AvrWiz
 							if (mode != "hidden") y += 199;
 							if (item.Attributes["tip"] != null)
 								form.toolTip1.SetToolTip(irq, item.Attributes["tip"].InnerText.Replace("\\n", "\n"));
-							irq.OnChanged += this.onChanged; ;
+							irq.OnChanged += this.onChanged;
 							break;
 						case "TextBox":
 							TextBox textBox = new System.Windows.Forms.TextBox();
@@ -325,7 +325,7 @@ namespace AvrWiz
 							checkBox.Tag = new ControlTag(item);
 							onConfigChange(checkBox, item.Attributes["value"].InnerText);
 							break;
-						case "DropDownList": ;
+						case "DropDownList":
 							ComboBox comboBox = new System.Windows.Forms.ComboBox();
 							setMode(comboBox, item);
 							comboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
@@ -630,21 +630,21 @@ namespace AvrWiz
 			if (bind.Length > 0) {
 				// Bind entries take the form "item" or "item:field". findControl drops the
 				// ":field" part, and only the USART and Timer controls use it, through setValue.
-				String [] xxx = bind.Split(',');
-				for(int u=0;u<xxx.Length;u++) {
-					Control zzz = findControl(xxx[u]);
+				String [] binds = bind.Split(',');
+				for(int u=0;u<binds.Length;u++) {
+					Control boundControl = findControl(binds[u]);
 					// The changed control is skipped, so a bind that lists itself does not
 					// re-enter. Failures in one target are swallowed so the remaining targets are
 					// still updated.
-					if (zzz != null && zzz!=changedControl) try {
-						String s = xxx[u];
+					if (boundControl != null && boundControl!=changedControl) try {
+						String s = binds[u];
 						String t = "";
 						int x = s.IndexOf(':');
 						if (x>=0) {
 							t = s.Substring(x+1);
 							s = s.Substring(0, x);
 						}
-						ComboBox cmb2 = zzz as ComboBox;
+						ComboBox cmb2 = boundControl as ComboBox;
 						if (cmb2 != null) {
 							if (changedComboBox != null)
 								cmb2.SelectedItem = changedComboBox.SelectedItem;
@@ -653,7 +653,7 @@ namespace AvrWiz
 							else
 								cmb2.SelectedItem = "...todo";
 						} else {
-							TextBox txb2 = zzz as TextBox;
+							TextBox txb2 = boundControl as TextBox;
 							if (txb2 != null) {
 								if (changedComboBox != null)
 									txb2.Text = "" + changedComboBox.SelectedItem;
@@ -662,9 +662,9 @@ namespace AvrWiz
 								else
 									txb2.Text = "...todo";
 							} else {
-								CheckBox chb2 = zzz as CheckBox;
+								CheckBox chb2 = boundControl as CheckBox;
 								if (chb2 == null) {
-									USARTControl un2 = zzz as USARTControl;
+									USARTControl un2 = boundControl as USARTControl;
 									if (un2 != null) {
 										if (changedComboBox != null)
 											un2.setValue(t, changedComboBox.SelectedItem);
@@ -673,7 +673,7 @@ namespace AvrWiz
 										else
 											un2.setValue(t, "...");
 									} else {
-										TimerControl ti2 = zzz as TimerControl;
+										TimerControl ti2 = boundControl as TimerControl;
 										if (ti2 != null) {
 											if (changedComboBox != null)
 												ti2.setValue(t, changedComboBox.SelectedItem);

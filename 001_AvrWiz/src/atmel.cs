@@ -93,8 +93,8 @@ namespace AvrWiz
     string voltage="5";
     string mcusr="?MCUCSR";
     string wdtcsr="?WDTCR";
-    string wdtcsreewe="?EEWE";
-    string wdtcsreemwe="?EEMWE";
+    string eewe="?EEWE";
+    string eemwe="?EEMWE";
     bool spi=false;
     bool twi=false;
     string reset="?rjmp";
@@ -415,7 +415,7 @@ namespace AvrWiz
       // These lookups search the whole document with "//", not only the module being read.
       getMCUSR(cpu,out tmpHlp,out mcusr); hlp+=tmpHlp;
       getWDTCSR(cpu,out tmpHlp,out wdtcsr); hlp+=tmpHlp;
-      getEEWE(cpu,out tmpHlp,out wdtcsreewe,out wdtcsreemwe); hlp+=tmpHlp;
+      getEEWE(cpu,out tmpHlp,out eewe,out eemwe); hlp+=tmpHlp;
       sleepmodes=getSleepmodes(cpu);
       watchdog=getWatchdog(cpu);
       }
@@ -434,7 +434,7 @@ namespace AvrWiz
     // 0x045f.
     xml+="\t\t<ram start=\""+ramstart+"\" end=\""+hex(Convert.ToInt32(ramstart.Substring(2),16)+Convert.ToInt32(ramend.Substring(2),16)-1)+"\" />\n";
     // The EEPROM end is its size minus one, using the same "0x" form as the other sizes.
-    xml+="\t\t<eeprom start=\"0x0000\" end=\""+hex(Convert.ToInt32(eeprom.Substring(2),16)-1)+"\" writeenable=\""+wdtcsreewe+"\" masterwriteenable=\""+wdtcsreemwe+"\" />\n";
+    xml+="\t\t<eeprom start=\"0x0000\" end=\""+hex(Convert.ToInt32(eeprom.Substring(2),16)-1)+"\" writeenable=\""+eewe+"\" masterwriteenable=\""+eemwe+"\" />\n";
     xml+=sleepmodes;
     xml+=watchdog;
     xml+=ports;
